@@ -31,9 +31,9 @@ namespace CheatCode.NES
                 // layout, so the extraction below works for both lengths.
                 if (value.Length == 6)
                     n <<= 8;
-                Value = (byte)(((n >> 28 & 8) | (n >> 24 & 7)) << 4);
+                Value |= (byte)(((n >> 28 & 8) | (n >> 24 & 7)) << 4);
                 Value |= (byte)(n >> 28 & 7);
-                Address = (ushort)(((n & 0b111_0000_0000_0000_0000) >> 16 << 4) | (n & 0b1000_0000_0000_000) >> 12 | (n & 0b111_0000_0000) >> 8);
+                Address = (ushort)(((n & 0b111_0000_0000_0000_0000) >> 16 << 4) | (n & 0b1000_0000_0000_0000) >> 12 | (n & 0b111_0000_0000) >> 8);
                 Address = (ushort)((Address << 4) | (n & 0b1000_0000_0000_0000_0000_0000_0000) >> 24 | (n & 0b111_0000_0000_0000_0000_0000) >> 20);
                 // Bit 15 is always set, so decoded addresses fall in 8000-FFFF. That is the same
                 // range the text form and the constructor require.
@@ -95,10 +95,10 @@ namespace CheatCode.NES
                 {
                     // Sets the high bit of the third letter, which marks an eight-letter code.
                     n |= 0x800;
-                    n = (((n << 4) | Compare.Value & 0b1000 | (Address & 0b1_1100_0000_0000) >> 8) << 4 | (Compare.Value & 0b1000_0000) >> 4 | (Compare.Value & 0b111)) << 4 | Value & 0b1000 | (Compare.Value & 0b111_0000) >> 4;
+                    n = (((n << 4) | Compare.Value & 0b1000 | (Address & 0b111_0000_0000) >> 8) << 4 | (Compare.Value & 0b1000_0000) >> 4 | (Compare.Value & 0b111)) << 4 | Value & 0b1000 | (Compare.Value & 0b111_0000) >> 4;
                 }
                 else
-                    n = ((n << 4) | Value & 0b1000 | (Address & 0b1_1100_0000_0000) >> 8);
+                    n = ((n << 4) | Value & 0b1000 | (Address & 0b111_0000_0000) >> 8);
                 // Emits eight letters when Compare is set and six otherwise, matching the two
                 // lengths the decoder accepts.
                 for (var i = 0; i < (Compare.HasValue ? 8 : 6); i++)

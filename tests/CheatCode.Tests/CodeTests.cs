@@ -43,6 +43,24 @@ namespace CheatCode.Tests
         }
 
         [Fact]
+        public void NesGameGenieReadsAndWritesBothForms()
+        {
+            NES.GameGenie code = "SXIOPO";
+            Assert.Equal(0x91D9, code.Address);
+            Assert.Equal(0xAD, code.Value);
+            Assert.Null(code.Compare);
+            Assert.Equal(NES.CodeType.RomPatch, code.Type);
+            Assert.Equal("SXIOPO", (string)code);
+            Assert.Equal("91D9:AD", code.ToString(false));
+            Assert.Equal("SXIOPO", new NES.GameGenie("91D9:AD").ToString());
+            var compared = new NES.GameGenie("SXSOPPZO");
+            Assert.Equal("91D9?12:AD", compared.ToString(false));
+            Assert.Equal("SXSOPPZO", new NES.GameGenie(0x91D9, 0xAD, 0x12).ToString());
+            Assert.Equal("8B03?01:00", new NES.GameGenie("AAEAULPA").ToString(false));
+            Assert.Throws<Exception>(() => new NES.GameGenie("1234:56"));
+        }
+
+        [Fact]
         public void NesProActionReplayReadsAndWritesBothForms()
         {
             NES.ProActionReplay code = "0001 2345";
