@@ -37,7 +37,7 @@ namespace CheatCode.Gameboy
             }
             else
                 throw new FormatException("The input string was not in the correct format.");
-            if (Address < 0x8000)
+            if (address < 0x8000)
             {
                 Type = CodeType.RamWrite;
                 Address = address;

@@ -19,6 +19,19 @@ namespace CheatCode.Tests
         }
 
         [Fact]
+        public void GameboyGameSharkReadsAndWritesBothForms()
+        {
+            Gameboy.GameShark code = "0001 2345";
+            Assert.Equal(0x0123, code.Address);
+            Assert.Equal(0x45, code.Value);
+            Assert.Equal(Gameboy.CodeType.RamWrite, code.Type);
+            Assert.Equal("0001 2345", (string)code);
+            Assert.Equal("0123:45", code.ToString(false));
+            Assert.Equal("0001 2345", new Gameboy.GameShark("0123:45").ToString());
+            Assert.Throws<Exception>(() => new Gameboy.GameShark("C123:45"));
+        }
+
+        [Fact]
         public void GenesisGameGenieReadsAndWritesBothForms()
         {
             Genesis.GameGenie code = "RFAA-A6VR";
