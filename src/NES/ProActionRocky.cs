@@ -104,8 +104,8 @@ namespace CheatCode.NES
                         key ^= Xor;
                     key <<= 1;
                 }
-                // The "X" format has no width, so leading zero digits are not written.
-                return n.ToString("X");
+                // Always eight digits, as EncryptedFormat requires, leading zeros included.
+                return n.ToString("X8");
             }
             return $"{Address:X4}?{Compare.Value:X2}:{Value:X2}";
         }

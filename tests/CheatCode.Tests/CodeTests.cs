@@ -86,6 +86,23 @@ namespace CheatCode.Tests
         }
 
         [Fact]
+        public void NesProActionRockyReadsAndWritesBothForms()
+        {
+            NES.ProActionRocky code = "CA6AB4B0";
+            Assert.Equal(0x8123, code.Address);
+            Assert.Equal(0x67, code.Value);
+            Assert.Equal((byte)0x45, code.Compare);
+            Assert.Equal(NES.CodeType.RomPatch, code.Type);
+            Assert.Equal("CA6AB4B0", (string)code);
+            Assert.Equal("8123?45:67", code.ToString(false));
+            Assert.Equal("CA6AB4B0", new NES.ProActionRocky("8123?45:67").ToString());
+            string leadingZero = new NES.ProActionRocky(0x8000, 0xBB, 0x00);
+            Assert.Equal("09C23BE8", leadingZero);
+            Assert.Equal("8000?00:BB", new NES.ProActionRocky(leadingZero).ToString(false));
+            Assert.Throws<Exception>(() => new NES.ProActionRocky("1234?45:67"));
+        }
+
+        [Fact]
         public void SuperNesGameGenieReadsAndWritesBothForms()
         {
             SuperNES.GameGenie code = "C2C2-D4A4";
