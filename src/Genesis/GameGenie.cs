@@ -24,7 +24,7 @@ namespace CheatCode.Genesis
                 for (int i = 0; i < 8; i++)
                 {
                     n <<= 5;
-                    n |= (uint)charIndex.IndexOf(hex[i]);
+                    n |= (uint)charIndex.IndexOf(char.ToUpperInvariant(hex[i]));
                 }
                 // Address takes bits 0-7 and 16-23 of n in place, and moves bits 24-31 down to
                 // 8-15.

@@ -24,7 +24,7 @@ namespace CheatCode.NES
                 for (var i = 0; i < value.Length; i++)
                 {
                     n <<= 4;
-                    n |= charIndex.IndexOf(value[i]);
+                    n |= charIndex.IndexOf(char.ToUpperInvariant(value[i]));
                 }
                 Value = (byte)(n & 0b1000);
                 // Shifting a six-letter code left by 8 lines its nibbles up with the eight-letter

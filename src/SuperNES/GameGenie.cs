@@ -27,7 +27,7 @@ namespace CheatCode.SuperNES
                 // Packs the eight characters into 32 bits with the first character highest. Value
                 // is the top byte.
                 for (var i = 0; i < 8; i++)
-                    n = n << 4 | (uint)charIndex.IndexOf(hex.Substring(i, 1));
+                    n = n << 4 | (uint)charIndex.IndexOf(hex.Substring(i, 1).ToUpperInvariant());
                 Value = (byte)((n >> 24) & 0xff);
                 // The address nibbles are scattered across the low 24 bits of n. Each step below
                 // appends one more address nibble, most significant first.

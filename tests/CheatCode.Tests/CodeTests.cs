@@ -127,6 +127,14 @@ namespace CheatCode.Tests
         }
 
         [Fact]
+        public void GameGenieLettersReadTheSameInLowerCase()
+        {
+            Assert.Equal("SXIOPO", new NES.GameGenie("sxiopo").ToString());
+            Assert.Equal("RFAA-A6VR", new Genesis.GameGenie("rfaa-a6vr").ToString());
+            Assert.Equal("DD62-6DAD", new SuperNES.GameGenie("dd62-6dad").ToString());
+        }
+
+        [Fact]
         public void RefusesStringsInNeitherFormAndAddressesOutOfRange()
         {
             Assert.Throws<FormatException>(() => new Gameboy.GameGenie("hello"));
