@@ -44,8 +44,9 @@ namespace CheatCode.Gameboy
                 val = byte.Parse(m.Groups["Value"].Value, System.Globalization.NumberStyles.HexNumber);
                 if (m.Groups["Compare"].Success)
                     comp = byte.Parse(m.Groups["Compare"].Value, System.Globalization.NumberStyles.HexNumber);
-                // Only 8000-FFFF is accepted, matching the other constructor.
-                if (address < 0x8000)
+                // Only 0000-7FFF, the ROM that a RomPatch code patches, is accepted, matching the
+                // other constructor.
+                if (address >= 0x8000)
                     throw new Exception("Address out of range.");
                 Type = CodeType.RomPatch;
                 Address = address;
@@ -58,7 +59,7 @@ namespace CheatCode.Gameboy
 
         public GameGenie(ushort address, byte value, byte? compare = null)
         {
-            if (address < 0x8000)
+            if (address >= 0x8000)
                 throw new Exception("This code is out of range for GameGenie.");
             Type = CodeType.RomPatch;
             Address = address;

@@ -15,7 +15,9 @@ namespace CheatCode.Tests
             Assert.Equal(Gameboy.CodeType.RomPatch, code.Type);
             Assert.Equal("00A-17B-C49", (string)code);
             Assert.Equal("4A17?C8:00", code.ToString(false));
-            Assert.Equal("00A-177-A22", new Gameboy.GameGenie("8A17?12:00").ToString());
+            Assert.Equal("00A-17B-C49", new Gameboy.GameGenie("4A17?C8:00").ToString());
+            Assert.Equal("00A-17B-C49", new Gameboy.GameGenie(0x4A17, 0x00, 0xC8).ToString());
+            Assert.Throws<Exception>(() => new Gameboy.GameGenie("8A17?12:00"));
         }
 
         [Fact]
