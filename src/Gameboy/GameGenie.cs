@@ -80,7 +80,7 @@ namespace CheatCode.Gameboy
                 ushort s = Address;
                 // Inverse of the decode rotation: the low twelve bits move up and the inverted top
                 // nibble moves to the bottom.
-                s = (ushort)((~((int)s >> 12) & 0x0F) | (s & 0xFFF) << 4);
+                s = (ushort)((~(s >> 12) & 0x0F) | (s & 0xFFF) << 4);
                 code += s.ToString("X4");
                 if (Compare.HasValue)
                 {

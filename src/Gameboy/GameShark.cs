@@ -65,7 +65,7 @@ namespace CheatCode.Gameboy
         public string ToString(bool encrypted)
         {
             if (encrypted)
-                return string.Format("{0:X4} {1:X4}", (int)(Address >> 8 & 0xff), (Address & 0xff) << 8 | Value);
+                return string.Format("{0:X4} {1:X4}", Address >> 8 & 0xff, (Address & 0xff) << 8 | Value);
             return $"{Address:X4}:{Value:X2}";
         }
 

@@ -102,7 +102,7 @@ namespace CheatCode.NES
                 // Emits eight letters when Compare is set and six otherwise, matching the two
                 // lengths the decoder accepts.
                 for (var i = 0; i < (Compare.HasValue ? 8 : 6); i++)
-                    code = charIndex[(int)((n >> (i * 4)) & 0xf)] + code;
+                    code = charIndex[(n >> (i * 4)) & 0xf] + code;
                 return code;
             }
             else
