@@ -59,7 +59,7 @@ namespace CheatCode.Genesis
         public string ToString(bool encrypted)
         {
             if (encrypted)
-                return string.Format($"{Address:X6}{Value:X4}");
+                return $"{Address:X6}{Value:X4}";
             return $"{Address:X6}:{Value:X4}";
         }
 
